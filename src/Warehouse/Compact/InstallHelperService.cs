@@ -2,14 +2,8 @@ using System;
 using Android.App;
 using Android.App.Admin;
 using Android.Content;
-using Android.Content.PM;
-using Android.Hardware.Display;
 using Android.OS;
 using Android.Runtime;
-using Android.Views;
-using Android.Provider;
-using Android.Preferences;
-using Android.Util;
 
 namespace Alnotor.Warehouse.Compact
 {
