@@ -101,6 +101,6 @@ namespace Alnotor.AdminInstaller.Shell
     }
 
     Type Named(string component, Func<Type, string> name) =>
-      types.FirstOrDefault(t => component == package + "/" + name(t)) ?? throw new ArgumentException("no such component: " + component);
+      types.FirstOrDefault(t => name(t) != null && component == package + "/" + name(t)) ?? throw new ArgumentException("no such component: " + component);
   }
 }
