@@ -19,6 +19,7 @@ namespace Android.App
   {
     public string Name { get; set; }
     public bool Exported { get; set; }
+    public string Permission { get; set; }
   }
 
   public sealed class IntentFilterAttribute(string[] actions) : Attribute

@@ -1,4 +1,7 @@
 using System.IO;
+using System.Reflection;
+using Alnotor.Warehouse.Compact;
+using Android.App;
 using Alnotor.AdminInstaller.Shell;
 using Android.Content;
 using Xunit;
@@ -61,6 +64,7 @@ namespace Alnotor.AdminInstaller.Tests
       BecomeOwner();
       Assert.Equal("", Run("am startservice -a alnotor.InstallHelper --es PackageName com.example.kiosk"));
       Assert.Equal(["com.example.kiosk"], device.Policy.LockTaskPackages);
+      Assert.Equal(typeof(InstallHelperReceiver).GetCustomAttribute<BroadcastReceiverAttribute>().Permission, typeof(InstallHelperService).GetCustomAttribute<ServiceAttribute>().Permission);
     }
 
     [Fact]

@@ -7,7 +7,7 @@ using Android.Runtime;
 
 namespace Alnotor.Warehouse.Compact
 {
-	[Service(Name = "alnotor.warehouse.compact.InstallHelperService", Exported = true)]
+	[Service(Name = "alnotor.warehouse.compact.InstallHelperService", Exported = true, Permission = "com.alnotor.InstallHelperPermission")]
 	[IntentFilter(new[] { "alnotor.InstallHelper" })]
 	public class InstallHelperService : Service
 	{
