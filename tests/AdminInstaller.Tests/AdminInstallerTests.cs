@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Alnotor.AdminInstaller.Tests
 {
-  public class JobTests
+  public class AdminInstallerTests
   {
     const string App = "com.alnotor.admininstaller";
     const string Allow = "am broadcast -a alnotor.InstallHelper --es PackageName ";
@@ -17,7 +17,7 @@ namespace Alnotor.AdminInstaller.Tests
     readonly StringWriter output = new StringWriter();
     readonly Device device;
 
-    public JobTests()
+    public AdminInstallerTests()
     {
       device = new Device(output);
     }
